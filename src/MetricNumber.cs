@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class MetricNumber
+{
+    public int Number { get; private set; }
+    public string Metric2 { get; private set; }
+    public static MetricNumber operator +(MetricNumber a, MetricNumber b)
+    {
+        return a;
+    }
+
+    public static string[] Metric = new string[] {
+        "K", "M", "G", "T", "P", "E", "Z", "Y", "X", "V"
+    };
+}
