@@ -52,6 +52,7 @@ public class AdMob : MonoBehaviour
 
         this.InitBanner();
         this.InitRewardVideo();
+        this.InitHouseBanner();
 
         this.BannerInterstitial = new InterstitialAd("YOUR_INTERSTITIAL_AD_UNIT_ID");
         this.BannerInterstitial.LoadAd(this.GetAdRequest());
@@ -286,7 +287,7 @@ public class AdMob : MonoBehaviour
         }
     }
 
-    public void ShowVideo(int index, OnVideoFinished callback)
+    public void ShowVideo(uint index, OnVideoFinished callback)
     {
         this.IsVideoLoaded = false;
 

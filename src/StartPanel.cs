@@ -77,6 +77,7 @@ public class StartPanel : MonoBehaviour {
 
 	public void OnBtnSettings()
 	{
+		PausePopup.Instance.Show();
 	}
 
 	public void OnBtnLeaderboard()
