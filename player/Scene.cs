@@ -175,6 +175,7 @@ public static class Scene
             UIAlbumDogs dog = Make(string.Format("Dog{0:00}", i), popup.groupDogs.transform).AddComponent<UIAlbumDogs>();
             dog.gameObject.AddComponent<Toggle>().onValueChanged.AddListener(dog.OnToggle);
             dog.img = dog.gameObject.AddComponent<Image>();
+            dog.img.sprite = album[i];
             dog.imgSelect = Picture("Outline", dog.transform, null);
             dog.imgStar = Picture("Star", dog.transform, "star");
         }
