@@ -14,7 +14,7 @@ public static class NGUITools
 
     public static void PlaySound(AudioClip clip)
     {
-        if (clip != null && soundVolume > 0.01f)
+        if (clip != null && soundVolume > 0f)
             Console.WriteLine("sound: " + clip.name);
     }
 }

@@ -42,6 +42,13 @@ public sealed class Game : IDisposable
         return Run("screen");
     }
 
+    /// <summary>The round's score on screen, once its count has caught up.</summary>
+    public int Score()
+    {
+        Run("wait 1");
+        return int.Parse(PopGamePanel.Instance.txtScore.text, System.Globalization.NumberStyles.AllowThousands);
+    }
+
     /// <summary>The start menu, with the house banner closed.</summary>
     public static Game AtMenu(string saveFile = null, int seed = 1)
     {

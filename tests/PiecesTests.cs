@@ -58,8 +58,11 @@ public class PiecesTests
             Assert.Equal("block_boom", ResourceCache.Load<AudioClip>("Sound", "block_boom").name);
             Assert.Null(ResourceCache.Load<AudioClip>("Sound", "missing"));
 
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/dog.png";
+            free.Stop();
             HttpListener listener = new HttpListener();
-            string url = "http://127.0.0.1:" + (43000 + Environment.ProcessId % 1000) + "/dog.png";
             listener.Prefixes.Add(url.Replace("dog.png", string.Empty));
             listener.Start();
             Task.Run(() =>

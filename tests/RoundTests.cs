@@ -5,11 +5,6 @@ using Xunit;
 
 public class RoundTests
 {
-    static int Score(Game game)
-    {
-        return int.Parse(Regex.Match(game.Screen(), "PopGamePanel/Score: \"([0-9,]+)\"").Groups[1].Value.Replace(",", ""));
-    }
-
     [Fact]
     public void ARoundDealsTheAssignedDogsScoresAChainAndEndsWithTheResult()
     {
@@ -21,8 +16,7 @@ public class RoundTests
             Assert.Equal(new[] { "Beagle", "Maltese", "Poodle", "Shih Tzu" }, balls.Distinct().OrderBy(d => d));
 
             game.Pop(Game.Chain(3));
-            game.Run("wait 1");
-            Assert.Equal(330, Score(game));
+            Assert.Equal(330, game.Score());
             Assert.Equal(36, Regex.Matches(game.Screen(), @"Board/Ball\d+: image .+ ball at").Count);
 
             screen = game.Run("wait 42", "screen");
@@ -45,13 +39,6 @@ public class RoundTests
 
 public class RoundRuleTests
 {
-    static int Score(Game game)
-    {
-        game.Run("wait 1");
-        return (int)PopGamePanel.Instance.GetComponentsInChildren<UnityEngine.UI.Text>().First(t => t.name == "Score").text
-            .Replace(",", "").Select(c => c - '0').Aggregate(0, (a, d) => a * 10 + d);
-    }
-
     [Fact]
     public void AChainOfFiveLeavesASpecialBallThatPopsItsNeighboursOrPopsAtTimeUp()
     {
@@ -64,11 +51,11 @@ public class RoundRuleTests
             Assert.True(special.Index >= 100);
             Assert.Contains(special.name + ": image " + new[] { "+5 s", "bonus", "bomb" }[special.Index / 100 - 1] + " ball",
                 game.Screen());
-            Assert.Equal(800 + 4 * 10, Score(game));
+            Assert.Equal(800 + 4 * 10, game.Score());
 
             game.Run(Game.Touch(special), "release");
             Assert.True(special.Index < 100);
-            Assert.True(Score(game) >= 840 + 500);
+            Assert.True(game.Score() >= 840 + 500);
         }
         using (Game game = Game.AtMenu(seed: 4))
         {
@@ -91,14 +78,20 @@ public class RoundRuleTests
             PopBall far = balls.Skip(2).First(b => b.Index == balls[0].Index);
             game.Pop(new System.Collections.Generic.List<PopBall> { balls[0], other, balls.First(b => b.Index == other.Index && b != other) });
             game.Pop(new System.Collections.Generic.List<PopBall> { balls[0], far, balls.Last(b => b.Index == balls[0].Index) });
-            Assert.Equal(0, Score(game));
+            Assert.Equal(0, game.Score());
 
             for (int i = 0; i < 5; i++)
                 game.Pop(Game.Chain(3));
             Assert.Contains("PopGamePanel/Fever: image fever", game.Screen());
-            int before = Score(game);
+            int before = game.Score();
             game.Pop(Game.Chain(3));
-            Assert.Equal(before + 900 + 30, Score(game));
+            Assert.Equal(before + 900 + 30, game.Score());
+
+            string screen = game.Run("wait 45", "press ResultPopup/Box/Exit", "screen");
+            int won = int.Parse(MinigameResultPopup.Instance.txtScore.text, System.Globalization.NumberStyles.AllowThousands) / 2000;
+            Assert.True(won >= 1);
+            Assert.Equal(won.ToString(), MinigameResultPopup.Instance.txtCoin.text);
+            Assert.Contains("StartPanel/Coins: \"" + (100 + won) + "\"", screen);
         }
     }
 
