@@ -25,8 +25,6 @@ namespace GoogleMobileAds.Api
 
     public class Reward : EventArgs
     {
-        public string Type = "coin";
-        public double Amount = 1;
     }
 
     public enum AdPosition

@@ -65,7 +65,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class ProductMetadata
@@ -135,7 +134,7 @@ namespace UnityEngine.Purchasing
         {
             products.all.Add(new Product
             {
-                definition = new ProductDefinition { id = id, type = type },
+                definition = new ProductDefinition { id = id },
                 metadata = new ProductMetadata { localizedPriceString = "(store price)" }
             });
             return this;

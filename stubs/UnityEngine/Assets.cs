@@ -144,10 +144,6 @@ namespace UnityEngine
                 request = client.GetByteArrayAsync(url);
         }
 
-        public bool isDone { get { return request.IsCompleted; } }
-
-        public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : null; } }
-
         public byte[] bytes { get { return request.Status == TaskStatus.RanToCompletion ? request.Result : new byte[0]; } }
 
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
