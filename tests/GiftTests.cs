@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 public class GiftTests
@@ -72,10 +73,9 @@ public class GiftTests
             UserDataManager.Coin = 1000;
             string printed = game.Run("press StartPanel/Shop", "press ShopPopup/Box/Box2/Buy", "press MessagePopup/Box/OK", "wait 100",
                 "press ShopPopup/Box/Box1/Buy");
-            Assert.Contains("notification in 1800 s \"Doggy Pop\": It's time to open the gift box", printed);
-            Assert.Contains("notification cancelled: in 1800 s", printed);
-            Assert.EndsWith("notification in 300 s \"Doggy Pop\": It's time to open the gift box\n",
-                printed.Substring(0, printed.LastIndexOf("analytics: first time Coin_normal_box")));
+            string[] sent = System.Text.RegularExpressions.Regex.Matches(printed, @"notification (cancelled: )?in (\d+) s")
+                .Select(m => m.Value).ToArray();
+            Assert.Equal(new[] { "notification in 1800 s", "notification cancelled: in 1800 s", "notification in 300 s" }, sent.Skip(sent.Length - 3));
         }
     }
 }

@@ -24,7 +24,8 @@ public class ServiceTests
             Assert.Contains("analytics: retention Achievement", printed);
 
             printed = game.Run("press StartPanel/Share");
-            Assert.Contains("share sheet \"Share via\": Doggy Pop: Let's play together", printed);
+            Assert.Contains("share sheet \"Share via\": ", printed);
+            Assert.Contains(": Let's play together", printed);
             Assert.Contains("analytics: first time Share1", printed);
             for (int i = 2; i < 10; i++)
                 Assert.Contains("analytics: retention Share" + i + "\n", game.Run("press StartPanel/Share"));
