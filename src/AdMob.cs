@@ -11,7 +11,7 @@ public class AdMob : MonoBehaviour
 
     private BannerView BannerBottom;
     private bool bannerInit;
-    private bool bannerShowOnLoad;
+    private bool bannerShowOnLoad = true;
 
     private BannerView BannerPopup;
     private bool bannerHouseInit;
@@ -113,6 +113,8 @@ public class AdMob : MonoBehaviour
         video.OnAdFailedToLoad += (sender, e) =>
         {
             this.IsVideoLoaded = false;
+            // The caller is told false below, so the retry must not show the video.
+            this.showVideo = false;
             Debug.LogFormat("Reward Video : OnAdFailedToLoad : {0}", e.Message);
 
             if (this.onVideoFinished != null)
@@ -215,7 +217,10 @@ public class AdMob : MonoBehaviour
             Debug.Log("BOTTOM BANNER LOADED");
 
             this.bannerInit = true;
-            this.BannerBottom.Show();
+            if (this.bannerShowOnLoad)
+            {
+                this.BannerBottom.Show();
+            }
         };
 
         this.BannerBottom.OnAdFailedToLoad += (sender, e) =>
@@ -247,8 +252,9 @@ public class AdMob : MonoBehaviour
         if (!this.bannerInit)
         {
             // Before the first successful load, showing means rebuilding and reloading the bottom
-            // banner.
+            // banner; the previous view is destroyed first.
             this.bannerShowOnLoad = true;
+            this.BannerBottom.Destroy();
             this.InitBanner();
         }
         else
@@ -284,6 +290,7 @@ public class AdMob : MonoBehaviour
             this.BannerPopup.Hide();
             // After Destroy, InitHouseBanner must run again to show a promotional banner.
             this.BannerPopup.Destroy();
+            this.bannerHouseInit = false;
         }
     }
 

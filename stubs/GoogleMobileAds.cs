@@ -1,5 +1,6 @@
 // Stand-in for the ad network (GoogleMobileAds.Api, and the AppLovin SDK it mediates): nothing is
-// requested from outside. LoadAd answers OnAdLoaded on a later frame; Show raises OnAdOpening, then
+// requested from outside. LoadAd answers OnAdLoaded on a later frame (OnAdFailedToLoad while a test
+// has turned Ad.Fill off; nothing once the ad is destroyed); Show raises OnAdOpening, then
 // for a rewarded video OnAdStarted and OnAdRewarded, then OnAdClosed; banners and interstitials
 // print when they show or hide.
 using System;
@@ -50,19 +51,29 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    /// <summary>The network always fills, so OnAdFailedToLoad is never raised here.</summary>
     public abstract class Ad
     {
+        /// <summary>Whether the network fills a request; only a test's own call turns it off.</summary>
+        public static bool Fill = true;
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
         protected bool loaded;
+        protected bool destroyed;
 
         protected void Load()
         {
             Engine.Later(() =>
             {
+                if (destroyed)
+                    return;
+                if (!Fill)
+                {
+                    if (OnAdFailedToLoad != null)
+                        OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "no fill" });
+                    return;
+                }
                 loaded = true;
                 Raise(OnAdLoaded);
             });
@@ -120,6 +131,7 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             loaded = false;
+            destroyed = true;
         }
     }
 

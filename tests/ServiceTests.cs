@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+using GoogleMobileAds.Api;
 using Xunit;
 
 public class ServiceTests
@@ -49,6 +51,39 @@ public class ServiceTests
             Assert.DoesNotContain("interstitial", printed.Substring(0, printed.IndexOf("Play1")));
             Assert.EndsWith("ad: interstitial shown\nad: interstitial closed\nad: Bottom banner (banner) shown\nanalytics: first time AD_banner_full1\n"
                 + "analytics: retention AD_banner_full1\nanalytics: first time Play2\nanalytics: retention Play2\n", printed);
+        }
+    }
+
+    [Fact]
+    public void AdsAskedForWhileTheirLoadFailsOrIsUnderway()
+    {
+        Ad.Fill = false;
+        try
+        {
+            using (Game game = new Game())
+            {
+                bool? told = null;
+                game.Run("wait 0.1");
+                AdMob.Instance.ShowVideo(0, success => told = success);
+                game.Run("wait 0.02");
+                Assert.False(told);
+
+                // Once the network fills, the video is kept for later, not played; of the bottom
+                // banner shown twice and then hidden while loading, one loads and stays hidden.
+                Ad.Fill = true;
+                AdMob.Instance.ShowBanner();
+                AdMob.Instance.ShowBanner();
+                AdMob.Instance.HideBanner();
+                string printed = game.Run("wait 0.02");
+                Assert.DoesNotContain("rewarded video played", printed);
+                Assert.True(AdMob.Instance.IsVideoLoaded);
+                Assert.Single(Regex.Matches(printed, "BOTTOM BANNER LOADED"));
+                Assert.DoesNotContain("Bottom banner (banner) shown", printed);
+            }
+        }
+        finally
+        {
+            Ad.Fill = true;
         }
     }
 }
