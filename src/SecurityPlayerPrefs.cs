@@ -121,7 +121,19 @@ public class SecurityPlayerPrefs
         if (string.IsNullOrEmpty(encryptString))
             return string.Empty;
 
-        string originalString = Decrypt(encryptString);
+        string originalString;
+        try
+        {
+            originalString = Decrypt(encryptString);
+        }
+        catch (FormatException)
+        {
+            return string.Empty;
+        }
+        catch (CryptographicException)
+        {
+            return string.Empty;
+        }
 
         if (_hashLen > originalString.Length)
         {

@@ -68,8 +68,8 @@ public class UserDataManager {
 			
 			// Concatenates the language name with three hex numbers: seconds since the epoch
 			// above, Time.time in microseconds, and a random value below 1000000000.
-			// Convert.ToInt32 throws if a value exceeds int range.
-			uniqueID = Application.systemLanguage + String.Format("{0:X}", Convert.ToInt32(asTotalSeconds)) + String.Format("{0:X}", Convert.ToInt32(Time.time*1000000)) + String.Format("{0:X}", r.Next(1000000000));
+			// Convert.ToInt32 throws if the seconds exceed int range.
+			uniqueID = Application.systemLanguage + String.Format("{0:X}", Convert.ToInt32(asTotalSeconds)) + String.Format("{0:X}", Convert.ToInt64(Time.time*1000000)) + String.Format("{0:X}", r.Next(1000000000));
 			Debug.Log ("Generated Unique ID: " + uniqueID);
 			SetString(KEY_UNIQUE_ID, uniqueID);
 			// Saved at once so a crash before the next save cannot produce a second ID.

@@ -79,6 +79,24 @@ public class SaveTests
         {
             Assert.Equal(100, UserDataManager.Coin);
             Assert.Contains("StartPanel/Coins: \"100\"", game.Screen());
+
+            // Neither a value that is no Base64 nor one cut short can be decrypted: both read as the default.
+            foreach (string raw in new[] { "not an encrypted value", SecurityPlayerPrefs.GetRawValue("coin").Substring(4) })
+            {
+                SecurityPlayerPrefs.SetRawValue("coin", raw);
+                UserDataManager.ClearCache();
+                Assert.Equal(100, UserDataManager.Coin);
+            }
+        }
+    }
+
+    [Fact]
+    public void AUniqueIdIsMadeMoreThanHalfAnHourIntoTheGame()
+    {
+        using (Game game = new Game())
+        {
+            game.Run("wait 2200");
+            Assert.StartsWith("English", UserDataManager.GetUniqueID());
         }
     }
 }
