@@ -249,6 +249,11 @@ public class MapManager
             {
                 result = 12;
             }
+            else
+            {
+                // A mask that fits none of the tiles gets no overlay.
+                result = 0;
+            }
         }
 
         return result; ;

@@ -12,8 +12,9 @@ public static class ResourceCache
         {
             resourceCache[path] = Resources.Load<T>(path);
         }
-        if (!resourceCache.ContainsKey(path))
+        if (resourceCache[path] == null)
         {
+            resourceCache.Remove(path);
             Debug.LogWarning(path);
             return null;
         }
@@ -60,8 +61,12 @@ public static class ResourceCache
     {
         WWW www = new WWW(url);
         yield return www;
-        Sprite sprite = Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.one * 0.5f);
-        resourceCache.Add(url, sprite);
+        // A failed download gives null and is not cached, so a later call tries again.
+        Sprite sprite = string.IsNullOrEmpty(www.error) ? Sprite.Create(www.texture, new Rect(0, 0, www.texture.width, www.texture.height), Vector2.one * 0.5f) : null;
+        if (sprite != null)
+        {
+            resourceCache[url] = sprite;
+        }
         www.Dispose();
         www = null;
         if (callback != null)

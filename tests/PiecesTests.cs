@@ -22,7 +22,7 @@ public class PiecesTests
     }
 
     [Fact]
-    public void MapManagerMakesACaveWithSolidBordersAnOpenPlusAndEdgeTiles()
+    public void MapManagerMakesACaveWithSolidBordersAnOpenPlusEdgeTilesAndNoTileForAWallThatFitsNone()
     {
         UnityEngine.Random.InitState(3);
         bool[,] map = MapManager.Instance.generateMap();
@@ -42,13 +42,29 @@ public class PiecesTests
                     Assert.Equal(2, MapManager.Instance.overlay(x, y));
                 else if (sides && wall(-1, -1) && wall(0, -1) && wall(1, -1) && !wall(0, 1) && ++above > 0)
                     Assert.Equal(1, MapManager.Instance.overlay(x, y));
+                else
+                    Assert.InRange(MapManager.Instance.overlay(x, y), 0, 12);
             }
         }
         Assert.True(below > 0 && above > 0);
+
+        // A wall with walls only above it and above-left fits no tile: it gets none, not tile 3.
+        UnityEngine.Random.InitState(5);
+        map = MapManager.Instance.generateMap();
+        int fits = 0;
+        for (int x = 1; x < 99; x++)
+        {
+            for (int y = 1; y < 99; y++)
+            {
+                if (map[x, y] && Enumerable.Range(0, 9).Count(n => map[x + n % 3 - 1, y + n / 3 - 1]) == 3 && map[x - 1, y + 1] && map[x, y + 1] && ++fits > 0)
+                    Assert.Equal(0, MapManager.Instance.overlay(x, y));
+            }
+        }
+        Assert.Equal(1, fits);
     }
 
     [Fact]
-    public void ResourceCacheLoadsDownloadsAndTakesABundlesSprites()
+    public void ResourceCacheLoadsDownloadsRetriesAFailedDownloadAndTakesABundlesSprites()
     {
         using (Game game = new Game())
         {
@@ -62,21 +78,32 @@ public class PiecesTests
             free.Start();
             string url = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/dog.png";
             free.Stop();
+            int answers = 0;
+            Sprite downloaded = null, again = null;
+            ResourceCache.DownloadSprite(url, StartPanel.Instance, sprite => { answers++; downloaded = sprite; });
+            game.Run("wait 0.1");
+            Assert.Equal(1, answers);
+            Assert.Null(downloaded);
+
             HttpListener listener = new HttpListener();
             listener.Prefixes.Add(url.Replace("dog.png", string.Empty));
             listener.Start();
             Task.Run(() =>
             {
-                HttpListenerContext context = listener.GetContext();
-                context.Response.OutputStream.Write(Png(3, 2), 0, 24);
-                context.Response.Close();
+                while (listener.IsListening)
+                {
+                    HttpListenerContext context = listener.GetContext();
+                    context.Response.OutputStream.Write(Png(3, 2), 0, 24);
+                    context.Response.Close();
+                }
             });
-            Sprite downloaded = null;
-            ResourceCache.DownloadSprite(url, StartPanel.Instance, sprite => downloaded = sprite);
+            ResourceCache.DownloadSprite(url, StartPanel.Instance, sprite => { answers++; downloaded = sprite; });
+            ResourceCache.DownloadSprite(url, StartPanel.Instance, sprite => { answers++; again = sprite; });
             game.Run("wait 0.1");
             listener.Stop();
+            Assert.Equal(3, answers);
             Assert.Equal(3f, downloaded.rect.width);
-            Assert.Equal(2f, downloaded.rect.height);
+            Assert.Equal(2f, again.rect.height);
 
             string folder = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllBytes(Path.Combine(folder, "Girl_01.png"), Png(4, 4));

@@ -145,6 +145,9 @@ namespace UnityEngine
 
         public byte[] bytes { get { return request.Status == TaskStatus.RanToCompletion ? request.Result : new byte[0]; } }
 
+        /// <summary>Why the request failed, or null.</summary>
+        public string error { get { return request.IsFaulted ? request.Exception.InnerException.Message : null; } }
+
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public Texture2D texture { get { return Texture2D.FromPng(bytes, "download"); } }
