@@ -245,11 +245,13 @@ public class AlbumPopup : BasePopup
     /// </summary>
     public void OnBtnBuy()
     {
-        SoldeFen.InAppPurchaseManager.Instance.Buy(string.Format("dog_{0:00}", current), delegate ()
+        // The dog bought is kept, as another may be selected before the store answers.
+        int bought = current;
+        SoldeFen.InAppPurchaseManager.Instance.Buy(string.Format("dog_{0:00}", bought), delegate ()
         {
-            dogs[current].Init(current);
-            NewDogPopup.Instance.Show(current, true);
-            Select(dogs[current]);
+            dogs[bought].Init(bought);
+            NewDogPopup.Instance.Show(bought, true);
+            Select(dogs[bought]);
 
             SoldeFen.GPGSManager.Instance.CheckAchievementDogs();
         });

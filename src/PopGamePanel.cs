@@ -194,8 +194,8 @@ public class PopGamePanel : MonoBehaviour {
 		}
 		lastBoom = Time.time;
 		// Pops less than 0.5 s apart count as one burst, and each pop in it is placed 130 units
-		// further along.
-		ball.rtm.anchoredPosition = new Vector2(50 + 130*(indexBoom%5), 130*(indexBoom/7 + 1));
+		// further along, five to a row.
+		ball.rtm.anchoredPosition = new Vector2(50 + 130*(indexBoom%5), 130*(indexBoom/5 + 1));
 
 		// ball list management
 		ballType[ball.Index >= 100 ? 4 : ball.Index].Remove(ball);

@@ -116,7 +116,7 @@ public class TimeManager : MonoBehaviour {
 		yield return www;
 		long time = 0;
 		// Any reply that is not a whole number is ignored, leaving the local clock running.
-		if (!long.TryParse(www.text, out time)) { yield break; }
+		if (!long.TryParse(www.text, out time)) { www.Dispose(); yield break; }
 
 		CurrentTime = time;
 		
@@ -149,6 +149,7 @@ public class TimeManager : MonoBehaviour {
 		UserDataManager.LastPlayedTime = CurrentTime;
 		
 		Debug.Log(www.text);
+		www.Dispose();
 	}
 	
 	public static int GetHour(long time) {

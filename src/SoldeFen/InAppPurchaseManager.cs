@@ -125,8 +125,12 @@ namespace SoldeFen
             {
                 int dogIndex = int.Parse(product.definition.id.Replace(IAP_DOG, string.Empty));
 
-                AppData.Dogs[dogIndex] = 1;
-                AppData.DogCount++;
+                // A purchase delivered again for a dog already owned changes nothing.
+                if (AppData.Dogs[dogIndex] == 0)
+                {
+                    AppData.Dogs[dogIndex] = 1;
+                    AppData.DogCount++;
+                }
 
                 if (dogIndex < 12)
                 {
