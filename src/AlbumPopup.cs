@@ -94,7 +94,7 @@ public class AlbumPopup : BasePopup
         int level = AppData.DogsLevel[current];
 
         txtName.text = data.name;
-        txtDesc.text = string.Format("+{0} bonus points for block destroyed", AppData.BonusPoint(data, level)); ;
+        txtDesc.text = string.Format("+{0} bonus points for block destroyed", AppData.BonusPoint(data, level));
         txtLevel.text = string.Format(level == data.maxLevel ? "LV.{0} <size=26><color=#D86AFFFF>MAX</color></size>" : "LV.{0}", level);          
         imgDog.sprite = dog.img.sprite;
 
@@ -115,7 +115,6 @@ public class AlbumPopup : BasePopup
     /// </summary>
     public void Selected(int index)
     {
-        bool flag = true;
         int owned = AppData.Dogs[current];
 
         if(owned == 0)
@@ -132,11 +131,11 @@ public class AlbumPopup : BasePopup
 			}
 		}
 
-        dogs[current].imgStar.gameObject.SetActive(flag);
+        dogs[current].imgStar.gameObject.SetActive(true);
 
         if (owned > 0)
         {
-            if (owned == 1 && flag)
+            if (owned == 1)
             {
                 selectCount++;
                 selected[index].Init(current);
@@ -233,7 +232,7 @@ public class AlbumPopup : BasePopup
                 }
             }
 
-            AppData.Dogs[current] = (isOn ? (byte)2 : (byte)1);
+            AppData.Dogs[current] = isOn ? 2 : 1;
         }
 
         txtAssign.text = string.Format("Assign to my block\n{0}/{1}", selectCount, 4);

@@ -256,7 +256,7 @@ public class MapManager
             }
         }
 
-        return result; ;
+        return result;
     }
 
     bool check(int a, int b)

@@ -303,7 +303,6 @@ public class PopGamePanel : MonoBehaviour {
 		}
 
 		// score animation
-		float scoreDest = destScore * bonus;
 		if (score != destScore) {
 			// The +10 keeps the count moving when it is close to the target, and the clamp stops
 			// it from passing the target. A gap of 500 at dt 0.02 moves (510) * 0.2 = 102.
@@ -417,7 +416,6 @@ public class PopGamePanel : MonoBehaviour {
 		foreach (PopBall obj in ballType[currentPopBall.Index]) {
 			obj.Select (false);
 		}
-		int count = 0;
 		int max = selected.Count;
 		if (max >= 3) {
 			foreach (PopBall obj in selected) {
@@ -446,7 +444,6 @@ public class PopGamePanel : MonoBehaviour {
 				} else {
 					Boom(obj);
 				}
-				count++;
 			}
 			SoundManager.Instance.Play ("pop_block_boom");
 

@@ -11,7 +11,7 @@ public class SoundManager : MonoBehaviour
         get
         {
             // Mute is derived from NGUI's global volume. Anything above 0 counts as unmuted.
-            return NGUITools.soundVolume == 0 ? true : false;
+            return NGUITools.soundVolume == 0;
         }
         set
         {
