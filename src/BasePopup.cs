@@ -24,13 +24,13 @@ public class BasePopup : MonoBehaviour
     /// Shared by all popups. OnEnable and OnDisable keep it equal to the set of active popups,
     /// which PopupCount reports.
     /// </summary>
-    static protected List<BasePopup> enabled = new List<BasePopup>();
+    static protected List<BasePopup> enabledPopups = new List<BasePopup>();
 
     static public int PopupCount
     {
         get
         {
-            return enabled.Count;
+            return enabledPopups.Count;
         }
     }
 
@@ -152,11 +152,11 @@ public class BasePopup : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        enabled.Add(this);
+        enabledPopups.Add(this);
     }
 
     protected virtual void OnDisable()
     {
-        enabled.Remove(this);
+        enabledPopups.Remove(this);
     }
 }
