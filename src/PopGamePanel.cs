@@ -9,7 +9,7 @@ public class PopGamePanel : MonoBehaviour {
 	public static float MaxTime = 40;
 	static float Fever = 0.25f;
 	static float FeverTime = 5;
-	static float FeverStartTime = 0.1f;
+	static float FeverStarTime = 0.1f;
 	public Sprite[] texBalls;
 	public Sprite[] texBallOutlines;
 	public Sprite[] texSpecialBalls;
@@ -30,7 +30,7 @@ public class PopGamePanel : MonoBehaviour {
 
 	float fever = 0;
 	float feverStar = 0;
-	float feverStartCount = 0;
+	float feverStarCount = 0;
 
 	PopBall currentPopBall;
 	List<PopBall> selected = new List<PopBall>();
@@ -257,11 +257,11 @@ public class PopGamePanel : MonoBehaviour {
 				if(fever < 0){
 					FeverEnd();
 				}
-				else if(feverStar > FeverStartTime && imgStar != null){
+				else if(feverStar > FeverStarTime && imgStar != null){
 					foreach (Image star in imgStar) {
-						feverStartCount++;
+						feverStarCount++;
 					}
-					feverStar -= FeverStartTime;
+					feverStar -= FeverStarTime;
 				}
 				feverStar += dt;
 			}
