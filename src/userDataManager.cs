@@ -193,7 +193,7 @@ public class UserDataManager {
 		}
 		callbacksFloat [key] -= callback;
 	}
-	public static void SetFlaotValueChangedHandler (string key, OnFloatValueChanged callback) {
+	public static void SetFloatValueChangedHandler (string key, OnFloatValueChanged callback) {
 		if (!callbacksFloat.ContainsKey(key)) {
 			callbacksFloat.Add(key, null);
 		}
