@@ -26,13 +26,13 @@ public class PiecesTests
     {
         UnityEngine.Random.InitState(3);
         bool[,] map = MapManager.Instance.generateMap();
-        for (int i = 0; i < 100; i++)
-            Assert.True(map[i, 0] && map[0, i] && map[i, 99] && map[99, i]);
+        for (int i = 0; i < MapManager.width; i++)
+            Assert.True(map[i, 0] && map[0, i] && map[i, MapManager.height - 1] && map[MapManager.width - 1, i]);
         Assert.False(map[50, 50] || map[49, 50] || map[51, 50] || map[50, 49] || map[50, 51]);
         int below = 0, above = 0;
-        for (int x = 1; x < 99; x++)
+        for (int x = 1; x < MapManager.width - 1; x++)
         {
-            for (int y = 1; y < 99; y++)
+            for (int y = 1; y < MapManager.height - 1; y++)
             {
                 Func<int, int, bool> wall = (dx, dy) => map[x + dx, y + dy];
                 bool sides = wall(-1, 0) && wall(1, 0);
@@ -52,9 +52,9 @@ public class PiecesTests
         UnityEngine.Random.InitState(5);
         map = MapManager.Instance.generateMap();
         int fits = 0;
-        for (int x = 1; x < 99; x++)
+        for (int x = 1; x < MapManager.width - 1; x++)
         {
-            for (int y = 1; y < 99; y++)
+            for (int y = 1; y < MapManager.height - 1; y++)
             {
                 if (map[x, y] && Enumerable.Range(0, 9).Count(n => map[x + n % 3 - 1, y + n / 3 - 1]) == 3 && map[x - 1, y + 1] && map[x, y + 1] && ++fits > 0)
                     Assert.Equal(0, MapManager.Instance.overlay(x, y));

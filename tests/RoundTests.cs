@@ -12,12 +12,12 @@ public class RoundTests
         {
             string screen = game.Run("press StartPanel/Start", "screen");
             string[] balls = Regex.Matches(screen, @"Board/Ball\d+: image (.+) ball at").Select(m => m.Groups[1].Value).ToArray();
-            Assert.Equal(36, balls.Length);
+            Assert.Equal(Scene.BoardSize * Scene.BoardSize, balls.Length);
             Assert.Equal(new[] { "Beagle", "Maltese", "Poodle", "Shih Tzu" }, balls.Distinct().OrderBy(d => d));
 
             game.Pop(Game.Chain(3));
             Assert.Equal(330, game.Score());
-            Assert.Equal(36, Regex.Matches(game.Screen(), @"Board/Ball\d+: image .+ ball at").Count);
+            Assert.Equal(Scene.BoardSize * Scene.BoardSize, Regex.Matches(game.Screen(), @"Board/Ball\d+: image .+ ball at").Count);
 
             screen = game.Run("wait 42", "screen");
             Assert.Contains("open: ResultPopup", screen);
@@ -106,10 +106,10 @@ public class RoundRuleTests
             Assert.Contains("PopGamePanel/Reshuffle: button\n", game.Run("wait 0.2", "screen"));
             game.Run("press PopGamePanel/Reshuffle");
             PopBall[] balls = PopGamePanel.Instance.grid.GetComponentsInChildren<PopBall>();
-            for (int i = 0; i < 36; i++)
+            for (int i = 0; i < Scene.BoardSize * Scene.BoardSize; i++)
             {
-                Assert.Equal(-(i / 6) * 130f, balls[i].rtm.anchoredPosition.y);
-                Assert.InRange(balls[i].rtm.anchoredPosition.x - i % 6 * 130f, -20f, 20f);
+                Assert.Equal(-(i / Scene.BoardSize) * Scene.BallSpacing, balls[i].rtm.anchoredPosition.y);
+                Assert.InRange(balls[i].rtm.anchoredPosition.x - i % Scene.BoardSize * Scene.BallSpacing, -20f, 20f);
             }
             Assert.Contains("PopGamePanel/Reshuffle: button (disabled)", game.Screen());
         }
