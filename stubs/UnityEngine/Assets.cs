@@ -57,16 +57,14 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public float volume = 1f;
-        public bool isPlaying { get; private set; }
 
+        /// <summary>Nothing is heard here: the music starts and stops silently.</summary>
         public void Play()
         {
-            isPlaying = true;
         }
 
         public void Stop()
         {
-            isPlaying = false;
         }
     }
 
